@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public delegate void TriggerEventHandler(Collider other);
+public delegate void CollisionEventHandler(Collision collision);
+
 public class ColliderEventListener : MonoBehaviour
 {
 	public Collider co { get; private set; }

@@ -36,7 +36,7 @@ public class UIItem : MonoBehaviour {
 				return;
 
 			if( this.item != null)
-				Destroy(this.item);
+				Destroy(this.item.gameObject);
 		}
 
 		if (item == null)
