@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnionAssets.FLE;
 using UnityEngine;
 using Xunit;
@@ -147,6 +148,8 @@ public class GameTests
     [Fact]
     public void EveryFifthGameLoadsAnAdShownAfterTheFadein()
     {
+        // As in a new app: no game has started yet.
+        typeof(AdsLauncher).GetField("curGameCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         var loads = new System.Collections.Generic.List<int>();
         for (var game = 0; game < 10; game++)
         {
@@ -161,8 +164,7 @@ public class GameTests
             Program.Command("restart");
             s = Scene.current;
         }
-        Assert.Equal(2, loads.Count);
-        Assert.Equal(5, loads[1] - loads[0]);
+        Assert.Equal(new[] { 4, 9 }, loads);
     }
 
     [Fact]
