@@ -107,11 +107,11 @@ public static class Program
         Console.WriteLine("commands: left, right, release, pause, restart, leaderboard, wait S");
         Print();
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()?.Trim()) != null)
         {
-            if (line.Trim().Length == 0)
+            if (line.Length == 0)
                 continue;
-            Command(line.Trim());
+            Command(line);
             Print();
         }
     }

@@ -3,7 +3,6 @@
 // prefabs and reports particle hits.
 using System;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,11 +11,13 @@ namespace UnityEngine
         /// <summary>Rules the host adds, run at the start of each frame.</summary>
         public static event Action rules = () => { };
 
+        const float frameLength = 1f / 60;
+
         /// <summary>Start, the engine's own work, Update, coroutines, then LateUpdate.</summary>
-        public static void Frame(float seconds = 1f / 60)
+        public static void Frame()
         {
             Time.frameCount++;
-            Time.deltaTime = seconds * Time.timeScale;
+            Time.deltaTime = frameLength * Time.timeScale;
             Time.time += Time.deltaTime;
             rules();
             var components = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
@@ -30,15 +31,10 @@ namespace UnityEngine
             foreach (var c in components)
                 if (Live(c))
                     c.Tick();
-            foreach (var m in scripts)
-                if (Live(m))
-                    m.Call("Update");
-            foreach (var m in scripts)
-                if (Live(m))
-                    m.StepCoroutines();
-            foreach (var m in scripts)
-                if (Live(m))
-                    m.Call("LateUpdate");
+            foreach (var phase in new Action<MonoBehaviour>[] { m => m.Call("Update"), m => m.StepCoroutines(), m => m.Call("LateUpdate") })
+                foreach (var m in scripts)
+                    if (Live(m))
+                        phase(m);
         }
 
         static bool Live(Component c) => c && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
@@ -46,7 +42,7 @@ namespace UnityEngine
         /// <summary>Runs the seconds in frames of 1/60 s.</summary>
         public static void Run(float seconds)
         {
-            for (var i = 0; i < Math.Round(seconds * 60); i++)
+            for (var i = 0; i < Math.Round(seconds / frameLength); i++)
                 Frame();
         }
 
@@ -58,16 +54,10 @@ namespace UnityEngine
         /// <summary>Sets a field by name, private ones too, as the scene file would.</summary>
         public static void Set(object target, string field, object value)
         {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            var f = Object.Fields(target.GetType()).FirstOrDefault(x => x.Name == field);
+            if (f == null)
+                throw new MissingFieldException(target.GetType().Name, field);
+            f.SetValue(target, value);
         }
 
         /// <summary>Takes the object out of the scene and lets Resources.Load find it under the path.</summary>
