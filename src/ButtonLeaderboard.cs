@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -25,8 +26,16 @@ public class ButtonLeaderboard : MonoBehaviour {
                 SA_Singleton<UM_GameServiceManager>.instance.Connect();
             }
 
-            SA_Singleton<UM_GameServiceManager>.instance.SubmitScore(lid, (long) Player.instance.bestScore);
-            SA_Singleton<UM_GameServiceManager>.instance.ShowLeaderBoardUI(lid);
+            StartCoroutine(SubmitAndShow());
+
+            // Connecting can take a while; submitting and showing wait until it is done.
+            IEnumerator SubmitAndShow() {
+                while (SA_Singleton<UM_GameServiceManager>.instance.ConnectionSate != UM_ConnectionState.CONNECTED) {
+                    yield return null;
+                }
+                SA_Singleton<UM_GameServiceManager>.instance.SubmitScore(lid, (long) Player.instance.bestScore);
+                SA_Singleton<UM_GameServiceManager>.instance.ShowLeaderBoardUI(lid);
+            }
         });
     }
 }

@@ -18,7 +18,7 @@ public class CombineChildrenMeshesOnAwake : MonoBehaviour
         var mfs = GetComponentsInChildren<MeshFilter>();
         foreach (Material mat in materials)
         {
-            var comps = mfs.Where(x => x.GetComponent<MeshRenderer>() && x.GetComponent<MeshRenderer>().sharedMaterial == mat).ToArray();
+            var comps = mfs.Where(x => x.GetComponent<MeshRenderer>() && x.GetComponent<MeshRenderer>().sharedMaterials.Contains(mat)).ToArray();
             Combine(comps, mat);
         }
     }
@@ -30,6 +30,8 @@ public class CombineChildrenMeshesOnAwake : MonoBehaviour
         {
             combine[i].mesh = mfs[i].sharedMesh;
             combine[i].transform = mfs[i].transform.localToWorldMatrix;
+            // Only the submesh drawn with this material.
+            combine[i].subMeshIndex = System.Array.IndexOf(mfs[i].GetComponent<MeshRenderer>().sharedMaterials, mat);
             // The sources are turned off so their meshes are not drawn again next to the combined
             // copy.
             mfs[i].gameObject.SetActive(false);

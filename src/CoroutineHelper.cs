@@ -23,18 +23,27 @@ public class CoroutineHelper : Singleton<CoroutineHelper>
 
         // The key combines the starter's instance ID with the enumerator's ToString. Two
         // enumerators of the same type from one starter share a key, and a second start is ignored
-        // until a stop.
+        // until a stop or until the first one ends.
         string id = starter.GetInstanceID().ToString() + coroutine.ToString();
         if (!Instance.coroutines.ContainsKey(id))
         {
-            Instance.coroutines.Add(id, coroutine);
-            // An inactive starter still gets its key registered but nothing runs, so later starts
-            // with that key are skipped.
+            // An inactive starter runs nothing, so it registers no key either.
             if (starter.gameObject.activeInHierarchy)
             {
+                Instance.coroutines.Add(id, RunAndRelease(id, coroutine));
                 starter.StartCoroutine(Instance.coroutines[id]);
             }
         }
+    }
+
+    // Runs the coroutine and frees its key when it ends by itself.
+    private static IEnumerator RunAndRelease(string id, IEnumerator coroutine)
+    {
+        while (coroutine.MoveNext())
+        {
+            yield return coroutine.Current;
+        }
+        Instance.coroutines.Remove(id);
     }
 
     public static void StopCoroutine(MonoBehaviour starter, IEnumerator coroutine)

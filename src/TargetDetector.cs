@@ -11,7 +11,11 @@ public class TargetDetector : MonoBehaviour {
 	[HideInInspector] public List<Collider> detectedColliders = new List<Collider>();
 
 	public bool detected{
-		get{ return detectedColliders.Count > 0;}
+		get{
+			// A collider destroyed, disabled or deactivated inside the trigger sends no exit.
+			detectedColliders.RemoveAll(x => x == null || !x.enabled || !x.gameObject.activeInHierarchy);
+			return detectedColliders.Count > 0;
+		}
 	}
 
 	void OnTriggerEnter(Collider co){

@@ -102,12 +102,12 @@ public class ComponentTests
         root.SetActive(false);
         var red = new Material();
         var blue = new Material();
-        var sources = new[] { red, red, blue }.Select((mat, i) =>
+        var sources = new[] { new[] { red }, new[] { red }, new[] { blue }, new[] { blue, red } }.Select((mats, i) =>
         {
             var mf = Child<MeshFilter>(root.transform);
             mf.transform.position = new Vector3(i * 10, 0, 0);
-            mf.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(0, 1, 0), new Vector3(0, 0, 1) }, triangles = new[] { 0, 1, 2 } };
-            mf.gameObject.AddComponent<MeshRenderer>().sharedMaterial = mat;
+            mf.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(0, 1, 0), new Vector3(0, 0, 1) }, subMeshes = new[] { new[] { 0, 1, 2 }, new[] { 2, 1, 0 } } };
+            mf.gameObject.AddComponent<MeshRenderer>().sharedMaterials = mats;
             return mf;
         }).ToArray();
         root.AddComponent<CombineChildrenMeshesOnAwake>();
@@ -116,8 +116,9 @@ public class ComponentTests
         var combined = root.transform.GetComponentsInChildren<MeshFilter>().Where(x => x.gameObject.name == "CombinedMeshes").ToArray();
         Assert.Equal(2, combined.Length);
         Assert.Same(red, combined[0].GetComponent<MeshRenderer>().sharedMaterial);
-        Assert.Equal(new[] { 0f, 0, 0, 10, 10, 10 }, combined[0].mesh.vertices.Select(v => v.x));
-        Assert.Equal(3, combined[1].mesh.vertices.Length);
+        Assert.Equal(new[] { 0f, 0, 0, 10, 10, 10, 30, 30, 30 }, combined[0].mesh.vertices.Select(v => v.x));
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 8, 7, 6 }, combined[0].mesh.triangles);
+        Assert.Equal(6, combined[1].mesh.vertices.Length);
         Assert.DoesNotContain(sources, x => x.gameObject.activeSelf);
     }
 
@@ -178,6 +179,14 @@ public class ComponentTests
         CoroutineHelper.StopAndStartCoroutine(starter, Tick());
         Host.Frame();
         Assert.Equal(64, ticks);
+        var runs = 0;
+        IEnumerator Once() { runs++; yield break; }
+        starter.gameObject.SetActive(false);
+        CoroutineHelper.StartCoroutine(starter, Once());
+        starter.gameObject.SetActive(true);
+        CoroutineHelper.StartCoroutine(starter, Once());
+        CoroutineHelper.StartCoroutine(starter, Once());
+        Assert.Equal(2, runs);
 
         Object.Destroy(helper);
         CoroutineHelper.StopCoroutine(starter, Tick());

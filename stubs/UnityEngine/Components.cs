@@ -38,9 +38,17 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
+        /// <summary>The triangles of each submesh.</summary>
+        public int[][] subMeshes = { new int[0] };
 
-        /// <summary>Puts the meshes together, each under its matrix.</summary>
+        /// <summary>All the triangles; setting them leaves one submesh.</summary>
+        public int[] triangles
+        {
+            get { return subMeshes.SelectMany(x => x).ToArray(); }
+            set { subMeshes = new[] { value }; }
+        }
+
+        /// <summary>Puts the meshes together, each under its matrix, with the triangles of its submesh.</summary>
         public void CombineMeshes(CombineInstance[] combine)
         {
             var offset = 0;
@@ -48,7 +56,7 @@ namespace UnityEngine
             {
                 var first = offset;
                 offset += c.mesh.vertices.Length;
-                return c.mesh.triangles.Select(i => i + first);
+                return c.mesh.subMeshes[c.subMeshIndex].Select(i => i + first);
             }).ToArray();
             vertices = combine.SelectMany(c => c.mesh.vertices.Select(c.transform.MultiplyPoint)).ToArray();
         }
@@ -58,6 +66,7 @@ namespace UnityEngine
     {
         public Mesh mesh;
         public Matrix4x4 transform;
+        public int subMeshIndex;
     }
 
     public class MeshFilter : Component
