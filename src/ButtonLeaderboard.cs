@@ -33,7 +33,7 @@ public class ButtonLeaderboard : MonoBehaviour {
                 while (SA_Singleton<UM_GameServiceManager>.instance.ConnectionSate != UM_ConnectionState.CONNECTED) {
                     yield return null;
                 }
-                SA_Singleton<UM_GameServiceManager>.instance.SubmitScore(lid, (long) Player.instance.bestScore);
+                SA_Singleton<UM_GameServiceManager>.instance.SubmitScore(lid, Player.instance.bestScore);
                 SA_Singleton<UM_GameServiceManager>.instance.ShowLeaderBoardUI(lid);
             }
         });
