@@ -87,9 +87,9 @@ public Transform tsm{get{return m_tsm != null ? m_tsm : m_tsm = transform;}}
             }
             if (lastParticleCount > ps.particleCount)
             {
-                HashSet<uint> newInstances = new HashSet<uint>();
+                HashSet<uint> liveSeeds = new HashSet<uint>();
                 for (int particleIndex = 0; particleIndex < ps.particleCount; particleIndex++) {
-                    newInstances.Add(particleContainer[particleIndex].randomSeed);
+                    liveSeeds.Add(particleContainer[particleIndex].randomSeed);
                 }
 
                 // An instance whose seed is gone is marked dead, which fires onDied, and is then
@@ -97,7 +97,7 @@ public Transform tsm{get{return m_tsm != null ? m_tsm : m_tsm = transform;}}
                 for (int particleInstanceIndex = 0; particleInstanceIndex < particleInstances.Count; particleInstanceIndex++)
                 {
                     uint seed = particleInstances[particleInstanceIndex].randomSeed;
-                    if (!newInstances.Contains(seed))
+                    if (!liveSeeds.Contains(seed))
                     {
                         particleInstances[particleInstanceIndex].isDied = true;
                         particleInstances.RemoveAt(particleInstanceIndex);
