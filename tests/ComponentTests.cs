@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The component jobs, each through its component on a GameObject of the stand-in engine.</summary>
+/// <summary>The components, each on a GameObject of the stand-in engine.</summary>
 public class ComponentTests
 {
     public ComponentTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The game jobs, played through the example's scene and the stand-in engine's frames.</summary>
+/// <summary>The game, played through the example's scene and the stand-in engine's frames.</summary>
 public class GameTests
 {
     Scene s;
